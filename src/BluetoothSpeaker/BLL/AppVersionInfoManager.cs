@@ -1,4 +1,3 @@
-using Lanravia.TreeInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

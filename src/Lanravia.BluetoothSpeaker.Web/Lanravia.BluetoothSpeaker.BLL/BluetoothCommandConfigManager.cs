@@ -3,7 +3,6 @@ namespace Lanravia.BLL
     using Lanravia;
     using Lanravia.DAL;
     using Lanravia.Enum;
-    using Lanravia.IO;
     using Lanravia.Models;
     using System;
     using System.Collections.Generic;

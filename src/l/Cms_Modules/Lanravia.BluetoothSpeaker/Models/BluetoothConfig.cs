@@ -1,7 +1,6 @@
 using System;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Lanravia.Models.LogRecord;
 
 // ReSharper disable InconsistentNaming
 
