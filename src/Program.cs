@@ -1,6 +1,7 @@
 using Lanravia.Models;
 using Lanravia.MySystemData;
 using MySoftware;
+using Newtonsoft.Json.Serialization;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Controllers;
 
 namespace Lanravia
 {
@@ -49,9 +51,11 @@ namespace Lanravia
                 var regUrl = ((IChosenSelectAjaxHelper)Activator.CreateInstance(type)).GetRegUrl();
                 config.Routes.MapHttpRoute(type.Name, regUrl.Key, new { controller = regUrl.Value });
             }
+            config.ParameterBindingRules.Insert(0, typeof(IList<ChosenSelectAjaxModel>), p => p.BindWithAttribute(new FromUriAttribute()));
             config.Routes.MapHttpRoute("DefaultApi", "api/{controller}/{action}");
             config.MessageHandlers.Add(new HttpContextHandler());
             config.Filters.Add(new AppAnalyticsAttribute());
+            config.Formatters.JsonFormatter.SerializerSettings.ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = true };
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Lanravia.MySystemData
                 Type entityType = entityTypes.First(t => t.Name == set.ElementType.Name);
                 var table = new MySystemTable { Name = set.Table };
                 var definitions = new List<string>();
-                var indexes = new List<Tuple<IndexAttribute, string>>();
+                var indexes = new List<(string Name, IndexAttribute Index, string Column)>();
                 foreach (EdmProperty p in set.ElementType.Properties)
                 {
                     var column = new MySystemColumn { Name = p.Name, Property = entityType.GetProperty(p.Name) };
@@ -120,15 +120,15 @@ namespace Lanravia.MySystemData
                     definitions.Add(definition);
                     foreach (MetadataProperty index in p.MetadataProperties.Where(m => m.Name == Annotation + "Index"))
                     {
-                        indexes.AddRange(((IndexAnnotation)index.Value).Indexes.Select(a => Tuple.Create(a, p.Name)));
+                        indexes.AddRange(((IndexAnnotation)index.Value).Indexes.Select(a => (string.IsNullOrEmpty(a.Name) ? "IX_" + p.Name : a.Name, a, p.Name)));
                     }
                 }
                 table.CreateSql.Add("CREATE TABLE IF NOT EXISTS " + MySystemTable.Quote(table.Name) + " (" + string.Join(", ", definitions) + ")");
-                foreach (var index in indexes.GroupBy(i => i.Item1.Name))
+                foreach (var index in indexes.GroupBy(i => i.Name))
                 {
-                    table.CreateSql.Add("CREATE " + (index.Any(i => i.Item1.IsUnique) ? "UNIQUE " : "") + "INDEX IF NOT EXISTS "
+                    table.CreateSql.Add("CREATE " + (index.Any(i => i.Index.IsUnique) ? "UNIQUE " : "") + "INDEX IF NOT EXISTS "
                         + MySystemTable.Quote(table.Name + "_" + index.Key) + " ON " + MySystemTable.Quote(table.Name)
-                        + " (" + string.Join(", ", index.OrderBy(i => i.Item1.Order).Select(i => MySystemTable.Quote(i.Item2))) + ")");
+                        + " (" + string.Join(", ", index.OrderBy(i => i.Index.Order).Select(i => MySystemTable.Quote(i.Column))) + ")");
                 }
                 result[entityType] = table;
             }
@@ -169,7 +169,7 @@ namespace Lanravia.MySystemData
             {
                 return "BLOB";
             }
-            return type.Contains("char") && p.MaxLength.HasValue ? "VARCHAR(" + p.MaxLength + ")" : "TEXT";
+            return type.Contains("char") && !type.EndsWith("(max)") && p.MaxLength.HasValue ? "VARCHAR(" + p.MaxLength + ")" : "TEXT";
         }
 
         private static string GetDefaultSql(object value)
