@@ -22,11 +22,15 @@ namespace Lanravia.BluetoothSpeaker.Tests
         public const string ListAdmin = "admin-token-list";
         private static readonly Lazy<HttpClient> client = new Lazy<HttpClient>(() =>
         {
-            UseFreshDatabase();
             var config = new HttpConfiguration { IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always };
             Program.Register(config);
             return new HttpClient(new HttpServer(config));
         });
+
+        static TestHost()
+        {
+            UseFreshDatabase();
+        }
 
         public static HttpClient Client => client.Value;
 
