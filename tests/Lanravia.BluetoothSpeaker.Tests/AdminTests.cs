@@ -58,7 +58,7 @@ namespace Lanravia.BluetoothSpeaker.Tests
         [Fact]
         public void StartCreatesTablesWithDefaultsAndUniqueVersionIndex()
         {
-            using (var conn = new SqliteConnection("Data Source=" + WebConfigManager.GetConfigByCache().DatabasePath))
+            using (var conn = new SqliteConnection("Data Source=" + DatabasePath))
             {
                 conn.Open();
                 string Scalar(string sql) { var cmd = conn.CreateCommand(); cmd.CommandText = sql; return cmd.ExecuteScalar()?.ToString(); }

@@ -34,6 +34,8 @@ namespace Lanravia.BluetoothSpeaker.Tests
 
         public static HttpClient Client => client.Value;
 
+        public static string DatabasePath => WebConfigManager.GetConfigByCache().DatabasePath;
+
         /// <summary>A new database file with the tables made by the start, and no cached values.</summary>
         public static void UseFreshDatabase()
         {
