@@ -70,8 +70,9 @@ namespace Lanravia.BluetoothSpeaker.Tests
                 AssertFailure(Post("BluetoothCommandAdd", Command(tag + "-1", "zz")), "发送指令应为十六进制");
                 var first = Post("BluetoothCommandAdd", Command(tag + "-1", "AA01"));
                 AssertSuccess(first);
-                var second = Post("BluetoothCommandAdd", Command(tag + "-2", "AA02"));
-                AssertSuccess(second);
+                var second = Post("BluetoothCommandAdd", Command(tag + "-2", ""));
+                AssertSuccess(second); // an optional field may be left empty; its pattern checks only a value
+                Assert.Equal("", BluetoothCommandManager.GetModelbyId(Id(second)).sendCommand);
 
                 var edit = Command(tag + "-1", "AA03");
                 edit["id"] = Id(first).ToString();

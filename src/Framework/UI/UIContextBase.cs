@@ -148,9 +148,9 @@ namespace Lanravia
             private static string CheckItem(FormValidatorItem item, object value)
             {
                 var text = Convert.ToString(value, CultureInfo.InvariantCulture) ?? "";
-                if (!string.IsNullOrEmpty(item.OnEmpty) && text.Length == 0)
+                if (text.Length == 0)
                 {
-                    return item.OnEmpty;
+                    return string.IsNullOrEmpty(item.OnEmpty) ? null : item.OnEmpty;
                 }
                 var input = item.InputValidator;
                 if (input != null)
