@@ -26,7 +26,7 @@ namespace Lanravia
             }
             catch (Exception ex)
             {
-                return new KeyValuePair<bool, string>(true, ex.Message);
+                return new KeyValuePair<bool, string>(false, ex.Message);
             }
         }
     }

@@ -73,7 +73,8 @@ namespace Lanravia.BluetoothSpeaker.Tests
         public void VersionCheckGivesNewestOfChannelAndOsAndDropsItsCacheOnChange()
         {
             var channel = Unique("app");
-            foreach (var version in new[] { Version(channel, 3), Version(channel, 7), Version(channel, 9, "ios"), Version(Unique("other"), 20) })
+            var other = Unique("other");
+            foreach (var version in new[] { Version(channel, 3), Version(channel, 7), Version(channel, 9, "ios"), Version(other, 20) })
             {
                 AssertSuccess(Post("AppVersionInfoAdd", version));
             }
@@ -81,10 +82,14 @@ namespace Lanravia.BluetoothSpeaker.Tests
             var order = new Dictionary<Expression<Func<AppVersionInfo, object>>, bool> { { m => m.VersionCode, true } };
             Assert.Equal(7, AppVersionInfoManager.GetReceptionModel(where, order).VersionCode);
             Assert.Equal(new long[] { 7, 3 }, AppVersionInfoManager.GetReceptionAllList(0, where, order).Select(m => m.VersionCode));
+            Assert.Equal(7, AppVersionInfoManager.GetReceptionAllList(1, where, order).Single().VersionCode);
+            AppVersionInfo Newest(string ch) => AppVersionInfoManager.GetReceptionModel(m => m.Channel == ch && m.AppOs == AppOsType.android);
+            Assert.Equal((7L, 20L), (Newest(channel).VersionCode, Newest(other).VersionCode));
 
-            // written past the manager: the cached answer stays
+            // written past the manager: the cached answers stay, also for a query built anew
             AppVersionInfoServices.Insert(new AppVersionInfo { Channel = channel, AppOs = AppOsType.android, VersionCode = 8 });
             Assert.Equal(7, AppVersionInfoManager.GetReceptionModel(where, order).VersionCode);
+            Assert.Equal(7, Newest(channel).VersionCode);
             // a change through the manager drops the cache
             AssertSuccess(Post("AppVersionInfoAdd", Version(channel, 5)));
             Assert.Equal(8, AppVersionInfoManager.GetReceptionModel(where, order).VersionCode);

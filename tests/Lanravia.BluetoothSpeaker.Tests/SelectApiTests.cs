@@ -36,7 +36,7 @@ namespace Lanravia.BluetoothSpeaker.Tests
             var first = Send(HttpMethod.Get, url + "&keyWord=" + key + "&page=1&limit=2", Admin);
             AssertSuccess(first);
             Assert.Equal((3L, 2L), ((long)first["data"]["total"], (long)first["data"]["pageSize"]));
-            Assert.Equal(new[] { "[ID:" + children[2] + "][" + key + "-c", "[ID:" + children[1] + "][" + key + "-b" }, first["data"]["data"].Select(m => (string)m["name"]));
+            Assert.Equal(new[] { "[ID:" + children[2] + "][" + key + "-c]", "[ID:" + children[1] + "][" + key + "-b]" }, first["data"]["data"].Select(m => (string)m["name"]));
             var second = Send(HttpMethod.Get, url + "&keyWord=" + key + "&page=2&limit=2", Admin)["data"]["data"];
             Assert.Equal(children[0].ToString(), (string)second.Single()["value"]);
             Assert.False((bool)Send(HttpMethod.Get, url + "&keyWord=" + key, null)["success"]);

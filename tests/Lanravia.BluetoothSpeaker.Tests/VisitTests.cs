@@ -35,6 +35,10 @@ namespace Lanravia.BluetoothSpeaker.Tests
             Assert.Equal(200, row.HttpCode);
             Assert.True(row.RenderDuration >= 0);
             Assert.Equal("/api/BluetoothSpeaker_ApiManager/AppVersionInfoList?webId=1", row.PageUrl);
+
+            // an action that fails is recorded too
+            Send(HttpMethod.Post, "/api/BluetoothSpeaker_ApiManager/AppVersionInfoList?webId=1", Admin, ip: "127.0.0.6");
+            Assert.Equal(500, WaitFor(() => AppVisitAnalyticsListManager.GetModelbyIpAddress("127.0.0.6"))?.HttpCode);
         }
 
         [Fact]

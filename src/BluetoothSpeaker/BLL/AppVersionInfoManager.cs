@@ -426,7 +426,7 @@ namespace Lanravia.BLL
             {
                 linqOrder = model => model.ID;
             }
-            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionAllList_{1}_{2}_{3}_{4}", Command, count, linqWhere.GetHashCode(), linqOrder.GetHashCode(), isDesc), () =>
+            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionAllList_{1}_{2}_{3}_{4}", Command, count, linqWhere.ToCacheKey(), linqOrder.ToCacheKey(), isDesc), () =>
             {
                 return MySystemData.MySystemDataServiceBase<Models.AppVersionInfo>.GetAllList(count, linqWhere, linqOrder, isDesc);
 
@@ -453,7 +453,7 @@ namespace Lanravia.BLL
                 linqOrder.Add(model => model.VersionCode, true);
                 linqOrder.Add(model => model.ID, true);
             }
-            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionAllList_{1}_{2}_{3}", Command, count, linqWhere.GetHashCode(), linqOrder.GetHashCode()), () =>
+            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionAllList_{1}_{2}_{3}", Command, count, linqWhere.ToCacheKey(), linqOrder.ToCacheKey()), () =>
             {
                 return MySystemData.MySystemDataServiceBase<Models.AppVersionInfo>.GetAllList(count, linqWhere, linqOrder);
 
@@ -478,7 +478,7 @@ namespace Lanravia.BLL
                 linqOrder.Add(model => model.VersionCode, true);
                 linqOrder.Add(model => model.ID, true);
             }
-            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionAllList_{1}_{2}_{3}", Command, 1, linqWhere.GetHashCode(), linqOrder.GetHashCode()), () =>
+            return CacheHelper.GetOrSet(string.Format("{0}_GetReceptionModel_{1}_{2}_{3}", Command, 1, linqWhere.ToCacheKey(), linqOrder.ToCacheKey()), () =>
             {
                  var _list = MySystemData.MySystemDataServiceBase<Models.AppVersionInfo>.GetAllList(1, linqWhere, linqOrder);
                  if (_list != null && _list.Count > 0)

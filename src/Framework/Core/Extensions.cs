@@ -95,7 +95,56 @@ namespace Lanravia
 
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
         {
-            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, Expression.Invoke(right, left.Parameters)), left.Parameters);
+            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body)), left.Parameters);
+        }
+
+        /// <summary>
+        /// 缓存键：表达式的文字，加上它捕获的变量的值
+        /// </summary>
+        public static string ToCacheKey(this Expression expression)
+        {
+            var visitor = new CapturedValues();
+            visitor.Visit(expression);
+            return expression + visitor.Values;
+        }
+
+        /// <summary>
+        /// 缓存键：各排序字段及其方向
+        /// </summary>
+        public static string ToCacheKey<TKey>(this Dictionary<TKey, bool> linqOrder) where TKey : Expression
+        {
+            return string.Join(",", linqOrder.Select(m => m.Key.ToCacheKey() + " " + m.Value));
+        }
+
+        private class ParameterReplacer : ExpressionVisitor
+        {
+            private readonly ParameterExpression from, to;
+
+            public ParameterReplacer(ParameterExpression from, ParameterExpression to)
+            {
+                this.from = from;
+                this.to = to;
+            }
+
+            protected override Expression VisitParameter(ParameterExpression node)
+            {
+                return node == from ? to : node;
+            }
+        }
+
+        private class CapturedValues : ExpressionVisitor
+        {
+            public string Values = "";
+
+            protected override Expression VisitMember(MemberExpression node)
+            {
+                if (node.Expression is ConstantExpression constant)
+                {
+                    var field = node.Member as System.Reflection.FieldInfo;
+                    Values += "|" + JsonConvert.SerializeObject(field != null ? field.GetValue(constant.Value) : ((System.Reflection.PropertyInfo)node.Member).GetValue(constant.Value));
+                }
+                return base.VisitMember(node);
+            }
         }
 
         /// <summary>

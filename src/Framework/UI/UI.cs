@@ -85,13 +85,17 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 文字转为属性类型：枚举（名称或数字）、布尔（true/false/1/0/on）、数字、时间、字符串
+        /// 文字转为属性类型：枚举（名称或数字）、布尔（true/false/1/0/on）、数字、时间、字符串；可空类型的空文字为 null
         /// </summary>
         private static bool TryConvert(string text, Type type, out object value)
         {
             value = null;
             var t = Nullable.GetUnderlyingType(type) ?? type;
             var s = text.Trim();
+            if (s.Length == 0 && t != type)
+            {
+                return true;
+            }
             if (t == typeof(string))
             {
                 value = text;

@@ -73,7 +73,7 @@ namespace Lanravia.Models
             }
             if (visitAnalytics != null)
             {
-                visitAnalytics.HttpCode = (int)actionExecutedContext.Response.StatusCode;
+                visitAnalytics.HttpCode = actionExecutedContext.Response != null ? (int)actionExecutedContext.Response.StatusCode : (int)System.Net.HttpStatusCode.InternalServerError;
                 visitAnalytics.RenderDuration = (long)TimeHelper.DateDiffMilliseconds(TimeHelper.Now, visitAnalytics.AddTime);
                 TaskHelper.Run(() =>
                 {

@@ -534,7 +534,7 @@ namespace Lanravia.BLL
                 {
                     linqOrder = model => model.ID;
                 }
-                return CacheHelper.GetOrSet(Command + "_GetReceptionAllList_" + count + "_" + linqWhere.GetHashCode() + "_" + linqOrder.GetHashCode() + "_" + isDesc, () =>
+                return CacheHelper.GetOrSet(Command + "_GetReceptionAllList_" + count + "_" + linqWhere.ToCacheKey() + "_" + linqOrder.ToCacheKey() + "_" + isDesc, () =>
                 {
                     return DAL.BluetoothCommandServices.GetAllList(count, linqWhere, linqOrder, isDesc);
                 });
@@ -555,7 +555,7 @@ namespace Lanravia.BLL
                         {model => model.ID, true }
                     };
                 }
-                return CacheHelper.GetOrSet(Command + "_GetReceptionAllList_" + count + "_" + linqWhere.GetHashCode() + "_" + linqOrder.GetHashCode(), () =>
+                return CacheHelper.GetOrSet(Command + "_GetReceptionAllList_" + count + "_" + linqWhere.ToCacheKey() + "_" + linqOrder.ToCacheKey(), () =>
                 {
                     return DAL.BluetoothCommandServices.GetAllList(count, linqWhere, linqOrder);
                 });

@@ -92,7 +92,7 @@ namespace Lanravia
                     list.Add(new ChosenSelectAjaxModel()
                     {
                         value = li.ID.ToString(),
-                        name = "[ID:" + li.ID + $"][{li.Title}",
+                        name = "[ID:" + li.ID + $"][{li.Title}]",
                         selected = selected.FirstOrDefault(m => m.value == (li.ID.ToString() ?? "")) != null,
                         disabled = false
                     });
@@ -171,7 +171,7 @@ namespace Lanravia
                     list.Add(new ChosenSelectAjaxModel()
                     {
                         value = li.ID.ToString(),
-                        name = "[ID:" + li.ID + $"][{li.Title}",
+                        name = "[ID:" + li.ID + $"][{li.Title}]",
                         selected = true,
                         disabled = false,
                     });
