@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using Lanravia.Enum;
 using Lanravia.Models;
 using Lanravia.MySystemData;
-using static Lanravia.MySystemData.MySystemDataServiceInit;
 
 namespace Lanravia.DAL
 {
@@ -31,45 +30,45 @@ namespace Lanravia.DAL
 			builder.Entity<BluetoothCommandConfig>().ToTable(TableName());
 			builder.Entity<BluetoothCommandConfig>().HasKey(m=>m.ID);
 			//"ID","ID"
-			IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.ID),MyDataHelperAbstract.IsUnicode).IsRequired();
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.ID).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired();
 			//"蓝牙命令类型","BlueCommandType"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.BlueCommandType),MyDataHelperAbstract.IsUnicode).IsRequired(),0);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.BlueCommandType).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
 			//"命令标记","Name"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.Name).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.Name).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100).HasDefaultValue(ColumnType_LimitText);
 			//"别名标题","Title"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.Title).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.Title).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100).HasDefaultValue(ColumnType_LimitText);
 			//"控制方式","DoNetControl"
-			HasDefaultValue(HasEnumColumnType(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.DoNetControl),MyDataHelperAbstract.IsUnicode).IsRequired()),0);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.DoNetControl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType().HasDefaultValue(0);
 			//"Pid","Pid"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.Pid),MyDataHelperAbstract.IsUnicode).IsRequired(),0);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.Pid).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
 			//"参数","Param"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.Param).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(200),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.Param).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(200).HasDefaultValue(ColumnType_LimitText);
 			//"默认值","DefaultValue"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.DefaultValue).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired(),ColumnType_LongText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.DefaultValue).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(ColumnType_LongText);
 			//"页面显示的时候加载的脚本","OnShow"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.OnShow).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.OnShow).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500).HasDefaultValue(ColumnType_LimitText);
 			//"是否在管理页面显示","IsDisplay"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsDisplay),MyDataHelperAbstract.IsUnicode).IsRequired(),true);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsDisplay).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(true);
 			//"是否禁用","IsDisabled"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsDisabled),MyDataHelperAbstract.IsUnicode).IsRequired(),false);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsDisabled).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(false);
 			//"是否必填项","IsRequired"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsRequired),MyDataHelperAbstract.IsUnicode).IsRequired(),false);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.IsRequired).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(false);
 			//"表单验证类型：全部、自定义","FormValidType"
-			HasDefaultValue(HasEnumColumnType(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.FormValidType),MyDataHelperAbstract.IsUnicode).IsRequired()),0);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.FormValidType).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType().HasDefaultValue(0);
 			//"输入字符长度不能小于","MinLength"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.MinLength).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.MinLength).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100).HasDefaultValue(ColumnType_LimitText);
 			//"输入字符长度不能大于","MaxLength"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.MaxLength).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.MaxLength).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(100).HasDefaultValue(ColumnType_LimitText);
 			//"长度限制错误提示","LengthError"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.LengthError).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.LengthError).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500).HasDefaultValue(ColumnType_LimitText);
 			//"规则类型","ValidList"
-			HasDefaultValue(HasEnumColumnType(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.ValidList),MyDataHelperAbstract.IsUnicode)),0);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.ValidList).IsUnicode(MyDataHelperAbstract.IsUnicode).HasEnumColumnType().HasDefaultValue(0);
 			//"输入验证错误提示","ValidError"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.ValidError).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.ValidError).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(500).HasDefaultValue(ColumnType_LimitText);
 			//"创建时间","AddTime"
-			HasDefaultValue(IsUnicode(builder.Entity<BluetoothCommandConfig>().Property(m=>m.AddTime),MyDataHelperAbstract.IsUnicode).IsRequired(),ColumnType_DateTime);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.AddTime).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
 			//"操作人IP地址","AddIp"
-			HasDefaultValue(builder.Entity<BluetoothCommandConfig>().Property(m=>m.AddIp).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50),ColumnType_LimitText);
+			builder.Entity<BluetoothCommandConfig>().Property(m=>m.AddIp).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue(ColumnType_LimitText);
 		}
 		/// <summary>
 		/// 获取字段名称与是否主键

@@ -2,37 +2,37 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.ModelConfiguration.Configuration;
 using System.Linq.Expressions;
-using Lanravia.MySystemData;
 
 namespace Lanravia
 {
     /// <summary>
-    /// 属性配置的链式写法，转到 MySystemDataServiceInit 的同名方法
+    /// 属性配置的链式写法
     /// </summary>
     public static class MySystemDataExtensions
     {
         /// <summary>
-        /// 非文本属性的 IsUnicode（文本属性用 StringPropertyConfiguration 自带的）
+        /// 非文本属性的 IsUnicode（文本属性用 StringPropertyConfiguration 自带的）；SQLite 的文本都是 Unicode，不作区分
         /// </summary>
         public static T IsUnicode<T>(this T p, bool isUnicode) where T : PrimitivePropertyConfiguration
         {
-            return MySystemDataServiceInit.IsUnicode(p, isUnicode);
+            return p;
         }
 
         /// <summary>
-        /// 列默认值
+        /// 列默认值，建表时写为 DEFAULT
         /// </summary>
         public static T HasDefaultValue<T>(this T p, object value) where T : PrimitivePropertyConfiguration
         {
-            return MySystemDataServiceInit.HasDefaultValue(p, value);
+            p.HasColumnAnnotation("DefaultValue", value);
+            return p;
         }
 
         /// <summary>
-        /// 枚举列
+        /// 枚举列：存为整数
         /// </summary>
         public static T HasEnumColumnType<T>(this T p) where T : PrimitivePropertyConfiguration
         {
-            return MySystemDataServiceInit.HasEnumColumnType(p);
+            return p;
         }
     }
 

@@ -5,7 +5,6 @@ using System.Data.Entity;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.Annotations;
-using System.Data.Entity.ModelConfiguration.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -38,31 +37,6 @@ namespace Lanravia.MySystemData
                     }
                 }
             }
-        }
-
-        /// <summary>
-        /// 不区分 Unicode：SQLite 的文本都是 Unicode
-        /// </summary>
-        public static T IsUnicode<T>(T p, bool isUnicode) where T : PrimitivePropertyConfiguration
-        {
-            return p;
-        }
-
-        /// <summary>
-        /// 列默认值，建表时写为 DEFAULT
-        /// </summary>
-        public static T HasDefaultValue<T>(T p, object value) where T : PrimitivePropertyConfiguration
-        {
-            p.HasColumnAnnotation("DefaultValue", value);
-            return p;
-        }
-
-        /// <summary>
-        /// 枚举列：存为整数
-        /// </summary>
-        public static T HasEnumColumnType<T>(T p) where T : PrimitivePropertyConfiguration
-        {
-            return p;
         }
 
         internal static MySystemTable GetTable(Type type)
