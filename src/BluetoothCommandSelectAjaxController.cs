@@ -93,7 +93,7 @@ namespace Lanravia
                     {
                         value = li.ID.ToString(),
                         name = "[ID:" + li.ID + $"][{li.Title}]",
-                        selected = selected.FirstOrDefault(m => m.value == (li.ID.ToString() ?? "")) != null,
+                        selected = selected.FirstOrDefault(m => m.value == li.ID.ToString()) != null,
                         disabled = false
                     });
                 }

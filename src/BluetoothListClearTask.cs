@@ -17,8 +17,6 @@ namespace Lanravia
         /// <returns></returns>
         public KeyValuePair<bool, string> Execute(string json = null)
         {
-
-            var result = new KeyValuePair<bool, string>(false, "初始化操作");
             try
             {
                 BluetoothConfigManager.RemoveCache(true);

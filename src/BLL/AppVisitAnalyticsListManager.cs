@@ -30,7 +30,7 @@ namespace Lanravia.BLL
                     .AddGridColumn(new GridColumn("操作系统", "OperatingSystem", GridServiceFun.Creat((AppVisitAnalyticsList m) => EncodingHelper.HtmlEncode(m.OperatingSystem + " " + m.OperatingSystemVersion)), false, "center", 120, false, false, ""))
                     .AddGridColumn(new GridColumn("请求页面", "PageUrl", GridServiceFun.Creat((AppVisitAnalyticsList m) => EncodingHelper.HtmlEncode(m.PageUrl)), false, "left", 150, false, false, ""))
                     .AddGridColumn(new GridColumn("执行时长", "RenderDuration", GridServiceFun.Creat((AppVisitAnalyticsList m) => m.RenderDuration + "ms"), false, "center", 80, false, false, ""))
-                    .AddGridColumn(new GridColumn("状态码", "HttpCode", GridServiceFun.Creat((AppVisitAnalyticsList m) => m.HttpCode != 200 ? string.Format("<span style=\"color:red;\">{0}</span>", m.HttpCode) : m.HttpCode.ToString() ?? ""), false, "center", 50, false, false, ""))
+                    .AddGridColumn(new GridColumn("状态码", "HttpCode", GridServiceFun.Creat((AppVisitAnalyticsList m) => m.HttpCode != 200 ? string.Format("<span style=\"color:red;\">{0}</span>", m.HttpCode) : m.HttpCode.ToString()), false, "center", 50, false, false, ""))
                     .AddGridColumn(new GridColumn("访问时间", "AddTime", GridServiceFun.Creat((AppVisitAnalyticsList m) => m.AddTime.FormatTime()), false, "center", 120, false, false, ""))
                 ;
 

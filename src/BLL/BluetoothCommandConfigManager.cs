@@ -28,7 +28,7 @@ namespace Lanravia.BLL
             Dictionary<string, string> dlist = UI.GetDoNetControlList();
             UIContextBase.FlexiGrid grid = UIContextBase.SimpleGrid("BluetoothSpeaker_ApiManager", Command + "List").SetUsePager(true)
                .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.ID), false, "left", 50, false, false, ""))
-               .AddGridColumn(new GridColumn("命令类型", "BlueCommandType", GridServiceFun.Creat<BluetoothCommandConfig>(m => channelTypeList.GetStringValue(m.BlueCommandType.ToString() ?? "", "--")), false, "left", 100, false, false, ""))
+               .AddGridColumn(new GridColumn("命令类型", "BlueCommandType", GridServiceFun.Creat<BluetoothCommandConfig>(m => channelTypeList.GetStringValue(m.BlueCommandType.ToString(), "--")), false, "left", 100, false, false, ""))
                .AddGridColumn(new GridColumn("标题", "Title", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.Title), false, "left", 100, false, false, ""))
                .AddGridColumn(new GridColumn("名称", "Name", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.Name), false, "left", 100, false, false, ""))
                .AddGridColumn(new GridColumn("必填", "IsRequired", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.IsRequired ? "必填" : ""), false, "left", 50, false, false, ""))
@@ -42,12 +42,12 @@ namespace Lanravia.BLL
             {
                 if (AdminHelper.CheckMenus(authorizeIdentity.UserModel, Command + "Edit").success)
                 {
-                    grid.AddGridColumnButton(new GridColumnButton("BluetoothSpeaker_Manager", GridColumnButtonType.gridColumnButton, "修改", "Edit_ID", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.ID), "edit", Command + "Edit?id={id}", "", false, "center", 60, false, false) { });
+                    grid.AddGridColumnButton(new GridColumnButton("BluetoothSpeaker_Manager", GridColumnButtonType.gridColumnButton, "修改", "Edit_ID", GridServiceFun.Creat<BluetoothCommandConfig>(m => m.ID), "edit", Command + "Edit?id={id}", "", false, "center", 60, false, false));
                 }
 
                 if (AdminHelper.CheckMenus(authorizeIdentity.UserModel, Command + "Add").success)
                 {
-                    grid.AddGridButton(new GridButton("BluetoothSpeaker_Manager", GridButtonType.gridButton, "Add", "添加", Command + "Add", "add", " ") { });
+                    grid.AddGridButton(new GridButton("BluetoothSpeaker_Manager", GridButtonType.gridButton, "Add", "添加", Command + "Add", "add", " "));
                 }
 
                 if (AdminHelper.CheckMenus(authorizeIdentity.UserModel, Command + "Copy").success)
@@ -77,7 +77,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static Dictionary<string, string> GetBlueCommandTypeDictionary()
         {
-            Dictionary<string, string> channelTypeList = EnumExtensions.GetValueEnumList(BlueCommandType.ChildCommand).ToDictionary(x => x.Value.ToString() ?? "", x => x.Value.ToString() ?? "");
+            Dictionary<string, string> channelTypeList = EnumExtensions.GetValueEnumList(BlueCommandType.ChildCommand).ToDictionary(x => x.Value.ToString(), x => x.Value.ToString());
 
             return channelTypeList;
         }
@@ -91,22 +91,22 @@ namespace Lanravia.BLL
 
             UIContextBase.FormValidator formValidator = UIContextBase.SimpleFormValidator("基本信息", "BluetoothCommandConfigGetFormValidator")
                 .SetGroup(groupName)
-                .AddFormValidatorItem(op => op.Creat("命令类型", "BlueCommandType", DoNetControl.select).SetDefaultValue("").SetParam(GetBlueCommandTypeDictionary()).SetOnShow("请选择命令类型", "请选择命令类型", "请选择命令类型").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString() ?? "", "请选择命令类型", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("命令类型", "BlueCommandType", DoNetControl.select).SetDefaultValue("").SetParam(GetBlueCommandTypeDictionary()).SetOnShow("请选择命令类型", "请选择命令类型", "请选择命令类型").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString(), "请选择命令类型", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("标题", "Title", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入标题", "请输入标题", "标题不能留空").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", "100", "标题请输入1-100字符", true, true))) 
-                .AddFormValidatorItem(op => op.Creat("字段名", "Name", DoNetControl.select).SetDefaultValue("").SetOnShow("请选择字段名", "请选择字段名", "请选择字段名").SetParam(BluetoothCommandManager.GetColumnList()).SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString() ?? "", "请选择字段名", true, true))) 
-                .AddFormValidatorItem(op => op.Creat("控件", "DoNetControl", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetDoNetControlList()).SetOnShow("请选择控件", "请选择控件", "请选择控件").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString() ?? "", "请选择控件", true, true))) 
-                .AddFormValidatorItem(op => op.Creat("排序", "Pid", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入排序", "请输入排序", "排序不能留空").SetInputValidator(new InputValidator(FormValidType.StringIsInt, "0", long.MaxValue.ToString() ?? "", "排序请输入[0-" + long.MaxValue.ToString() + "]之间的数字", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("字段名", "Name", DoNetControl.select).SetDefaultValue("").SetOnShow("请选择字段名", "请选择字段名", "请选择字段名").SetParam(BluetoothCommandManager.GetColumnList()).SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString(), "请选择字段名", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("控件", "DoNetControl", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetDoNetControlList()).SetOnShow("请选择控件", "请选择控件", "请选择控件").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString(), "请选择控件", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("排序", "Pid", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入排序", "请输入排序", "排序不能留空").SetInputValidator(new InputValidator(FormValidType.StringIsInt, "0", long.MaxValue.ToString(), "排序请输入[0-" + long.MaxValue.ToString() + "]之间的数字", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("参数", "Param", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入参数", "请输入参数").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "200", "参数请输入200字符以内", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("默认值", "DefaultValue", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入默认值", "请输入默认值")) 
                 .AddFormValidatorItem(op => op.Creat("默认提示", "OnShow", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入默认提示", "请输入默认提示").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "500", "默认提示请输入500字符以内", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("是否显示", "IsDisplay", DoNetControl.split).SetDefaultValue("").SetOnShow("显示|隐藏", "请选择是否显示")) 
                 .AddFormValidatorItem(op => op.Creat("禁止操作", "IsDisabled", DoNetControl.split).SetDefaultValue("").SetOnShow("禁止操作|允许操作", "请选择是否禁止操作")) 
                 .AddFormValidatorItem(op => op.Creat("必填项", "IsRequired", DoNetControl.split).SetDefaultValue("").SetOnShow("必填项|可选项", "请选择是否必填项")) 
-                .AddFormValidatorItem(op => op.Creat("限制类型", "FormValidType", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetFormValidTypeList()).SetOnShow("请选择限制类型", "请选择限制类型", "请选择限制类型").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString() ?? "", "请选择限制类型", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("限制类型", "FormValidType", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetFormValidTypeList()).SetOnShow("请选择限制类型", "请选择限制类型", "请选择限制类型").SetInputValidator(new InputValidator(FormValidType.LengthRange, "1", int.MaxValue.ToString(), "请选择限制类型", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("最小值", "MinLength", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入最小值", "请输入最小值").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "100", "最小值请选择100字符以内", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("最大值", "MaxLength", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入最大值", "请输入最大值").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "100", "最大值请选择100字符以内", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("校验错误提示", "LengthError", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入校验错误提示", "请输入校验错误提示").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "500", "校验错误提示请输入500字符以内", true, true))) 
-                .AddFormValidatorItem(op => op.Creat("正则验证", "ValidList", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetValidTypeList()).SetOnShow("请选择正则验证", "请选择正则验证").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", int.MaxValue.ToString() ?? "", "请选择正则验证", true, true))) 
+                .AddFormValidatorItem(op => op.Creat("正则验证", "ValidList", DoNetControl.select).SetDefaultValue("").SetParam(UI.GetValidTypeList()).SetOnShow("请选择正则验证", "请选择正则验证").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", int.MaxValue.ToString(), "请选择正则验证", true, true))) 
                 .AddFormValidatorItem(op => op.Creat("正则错误提示", "ValidError", DoNetControl.text).SetDefaultValue("").SetOnShow("请输入正则错误提示", "请输入正则错误提示").SetInputValidator(new InputValidator(FormValidType.LengthRange, "0", "500", "正则错误提示请输入500字符以内", true, true))) 
                 ;
 
@@ -454,7 +454,7 @@ namespace Lanravia.BLL
                         fv.AddFormValidatorItem(op =>
                         {
                             string onshow = string.IsNullOrWhiteSpace(li.OnShow) ? li.Title + "是必填项" : li.OnShow;
-                            op.Creat(li.Title, li.Name, li.DoNetControl).SetDefaultValue(li.DefaultValue).SetParam((li.Param ?? "").Replace("{realWebId}", realWebId.ToString() ?? "").Replace("{webId}", webId.ToString() ?? "").Replace("{noId}", "\"" + noId + "\"")).SetDisable(li.IsDisabled).SetDisplay(li.IsDisplay).SetOnShow(onshow, onshow, li.IsRequired ? onshow : "")
+                            op.Creat(li.Title, li.Name, li.DoNetControl).SetDefaultValue(li.DefaultValue).SetParam((li.Param ?? "").Replace("{realWebId}", realWebId.ToString()).Replace("{webId}", webId.ToString()).Replace("{noId}", "\"" + noId + "\"")).SetDisable(li.IsDisabled).SetDisplay(li.IsDisplay).SetOnShow(onshow, onshow, li.IsRequired ? onshow : "")
                             .SetInputValidator(new InputValidator(li.FormValidType, li.MinLength ?? "", li.MaxLength ?? "", string.IsNullOrWhiteSpace(li.LengthError) ? li.OnShow : li.LengthError, true, true));
                             if(li.ValidList != 0){
                                 op.SetRegexValidator(new RegexValidator(new RegexEnum[] { li.ValidList }, li.ValidError));

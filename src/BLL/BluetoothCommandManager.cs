@@ -21,7 +21,7 @@ namespace Lanravia.BLL
                 var grid = SimpleGrid(ApiManager.BluetoothSpeaker_ApiManager, Command + "List").SetUsePager(true)
                  
                       .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<BluetoothCommand>(m => m.ID), align: "left", width: 50))
-                      .AddGridColumn(new GridColumn("命令类型", "type", GridServiceFun.Creat<BluetoothCommand>(m => channelTypeList.Lanravia_GetOrDefault(m.type.ToString() ?? "", m.type.ToString())), width: 100))
+                      .AddGridColumn(new GridColumn("命令类型", "type", GridServiceFun.Creat<BluetoothCommand>(m => channelTypeList.Lanravia_GetOrDefault(m.type.ToString(), m.type.ToString())), width: 100))
                       .AddGridColumn(new GridColumn("图片", "image", GridServiceFun.Creat<BluetoothCommand>(m => LinkHelper.GetImage("followtips", m.image, m.selectImage, 56, 16))))
 
                       .AddGridColumn(new GridColumn("备注", "Title", GridServiceFun.Creat<BluetoothCommand>(m =>   m.Title), align: "left", width: 150))
@@ -80,7 +80,7 @@ namespace Lanravia.BLL
                 }
                 grid
                       .AddGridSearch(new GridSearch(DoNetControl.DropDownList, true, "type" , "请选择命令类型", "", 0, channelTypeList
-                  .ToDictionary(m => m.Key ?? "", m => m.Value)
+                  .ToDictionary(m => m.Key, m => m.Value)
                   , ""))
                     .AddGridSearch(new GridSearch(DoNetControl.TextBox, true, "Title", "备注", "", 100, "", ""))
                     .AddGridSearch(new GridSearch(DoNetControl.TextBox, true, "name", "名称", "", 100, "", ""))
@@ -596,7 +596,7 @@ namespace Lanravia.BLL
                     {
                         foreach (var model in modelList)
                         {
-                            modelDictionary.Add(model.ID.ToString() ?? "", model.Title);
+                            modelDictionary.Add(model.ID.ToString(), model.Title);
                         }
 
                     }

@@ -136,7 +136,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "删除应用版本管理[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -228,7 +228,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "删除App访问信息[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -374,7 +374,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "删除蓝牙命令管理[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -411,7 +411,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "重置蓝牙命令排序[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -525,7 +525,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "复制蓝牙指令[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -657,7 +657,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "删除蓝牙指令参数置参数信息[ID:" + JsonHelper.ToJsonString(idList) + "]资料";
@@ -691,7 +691,7 @@ namespace Lanravia.Controllers
             var idList = PostHelper.GetLongList("id", ',');
             if (idList == null || idList.Count == 0)
             {
-                model.Set(false, 10000, "请选择要操作的信息", null); ;
+                model.Set(false, 10000, "请选择要操作的信息", null);
                 return model.SetCurrentPostLang();
             }
             string infoName = "复制蓝牙指令参数[ID:" + JsonHelper.ToJsonString(idList) + "]资料";

@@ -4,7 +4,6 @@ using Lanravia.MySystemData;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using System.Data.Entity.ModelConfiguration.Configuration;
 using System.Linq;
 using System.Linq.Expressions;
 
@@ -28,8 +27,8 @@ namespace Lanravia.DAL
             builder.Entity<BluetoothConfig>().Property(m => m.Website).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue("");
             builder.Entity<BluetoothConfig>().Property(m => m.WebsiteUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(200).HasDefaultValue("");
             builder.Entity<BluetoothConfig>().Property(m => m.IsUseWebsiteNavigateTo).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(false);
-            builder.Entity<BluetoothConfig>().Property(m => m.AutoConnect).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType<PrimitivePropertyConfiguration>().HasDefaultValue(BluetoothConnectType.None);
-            builder.Entity<BluetoothConfig>().Property(m => m.Feedback).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType<PrimitivePropertyConfiguration>().HasDefaultValue(BluetoothFeedbackType.None);
+            builder.Entity<BluetoothConfig>().Property(m => m.AutoConnect).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType().HasDefaultValue(BluetoothConnectType.None);
+            builder.Entity<BluetoothConfig>().Property(m => m.Feedback).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasEnumColumnType().HasDefaultValue(BluetoothFeedbackType.None);
             builder.Entity<BluetoothConfig>().Property(m => m.InitCommandTimes).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
             builder.Entity<BluetoothConfig>().Property(m => m.IsDeviceSettingEnabled).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(false);
             builder.Entity<BluetoothConfig>().Property(m => m.IsShowDeviceName).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(false);
