@@ -333,11 +333,11 @@ namespace Lanravia
         /// <returns></returns>
         private static List<ReturnBluetoothCommand> ConvertBluetoothCommand(string ids, IList<BluetoothCommand> list)
         {
-            var builds = StringHelper.GetLongList(ids, ',').Distinct().ToList();
+            var idList = StringHelper.GetLongList(ids, ',').Distinct().ToList();
             var result = new List<ReturnBluetoothCommand>();
             if (list != null && !string.IsNullOrWhiteSpace(ids))
             {
-                foreach (var m in builds)
+                foreach (var m in idList)
                 {
                     var p = ConvertBluetoothCommand(m, list);
                     if (p != null)

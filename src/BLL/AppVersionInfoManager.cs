@@ -23,7 +23,7 @@ namespace Lanravia.BLL
             var osList = GetAppOsTypeDictionary(); //操作系统筛选器
             var packageList = GetAppPackageTypeDictionary();//安装包类型筛选器
 
-            var handler = Lanravia.UIContextBase.SimpleGrid("BluetoothSpeaker_ApiManager", Command + "List")
+            var grid = Lanravia.UIContextBase.SimpleGrid("BluetoothSpeaker_ApiManager", Command + "List")
                 .SetUsePager(true)
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<Models.AppVersionInfo>(m => { return m.ID; }), false, "left", 50, false, false, ""))
                 .AddGridColumn(new GridColumn("渠道", "Channel", GridServiceFun.Creat<Models.AppVersionInfo>(m => { return m.Channel; }), false, "left", 100, false, false, ""))
@@ -46,28 +46,28 @@ namespace Lanravia.BLL
             {
                 if (Lanravia.AdminHelper.CheckMenus(_Admin.UserModel, Command + "Edit").success)
                 {
-                    handler.AddGridColumnButton(new GridColumnButton("BluetoothSpeaker_Manager", Lanravia.Enum.GridColumnButtonType.edit, "修改", "Edit_ID", GridServiceFun.Creat<Models.AppVersionInfo>(m => { return m.ID; }), "edit", Command + "Edit?id={id}", "", false, "center", 60, false, false));
+                    grid.AddGridColumnButton(new GridColumnButton("BluetoothSpeaker_Manager", Lanravia.Enum.GridColumnButtonType.edit, "修改", "Edit_ID", GridServiceFun.Creat<Models.AppVersionInfo>(m => { return m.ID; }), "edit", Command + "Edit?id={id}", "", false, "center", 60, false, false));
                 }
 
                 if (Lanravia.AdminHelper.CheckMenus(_Admin.UserModel, Command + "Add").success)
                 {
-                    handler.AddGridButton(new GridButton("BluetoothSpeaker_Manager", Lanravia.Enum.GridButtonType.separator01, "Add", "添加", Command + "Add", "add", " "));
+                    grid.AddGridButton(new GridButton("BluetoothSpeaker_Manager", Lanravia.Enum.GridButtonType.separator01, "Add", "添加", Command + "Add", "add", " "));
                 }
 
                 if (Lanravia.AdminHelper.CheckMenus(_Admin.UserModel, Command + "Delete").success)
                 {
-                    handler.AddGridButton(new GridButton("BluetoothSpeaker_ApiManager", Lanravia.Enum.GridButtonType.delete, "Delete", "删除", Command + "Delete", "delete", " "));
+                    grid.AddGridButton(new GridButton("BluetoothSpeaker_ApiManager", Lanravia.Enum.GridButtonType.delete, "Delete", "删除", Command + "Delete", "delete", " "));
                 }
             }
 
-            handler.AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.SelectQuery, false, "AppOs", "请选择系统类型", "", 0, osList, ""))
+            grid.AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.SelectQuery, false, "AppOs", "请选择系统类型", "", 0, osList, ""))
                 .AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.SelectQuery, false, "AppPackageType", "请选择更新方式", "", 0, packageList, ""))
                 .AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.input, true, "Channel", "渠道", "", 100, "", ""))
                 .AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.input, true, "Title", "应用名称", "", 100, "", ""))
                 .AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.datatime, true, "MinTime", "添加时间", "", 100, "", ""))
                 .AddGridSearch(new GridSearch(Lanravia.Enum.DoNetControl.datatime, true, "MaxTime", "添加时间", "", 100, "", ""));
 
-            return handler;
+            return grid;
         }
 
         /// <summary>

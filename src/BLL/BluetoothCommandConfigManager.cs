@@ -145,7 +145,7 @@ namespace Lanravia.BLL
                 return result;
             }
             result.Set(Command);
-            if (model.ValidList != 0 && string.IsNullOrWhiteSpace(model.ValidError))
+            if (model.ValidList != RegexEnum.none && string.IsNullOrWhiteSpace(model.ValidError))
             {
                 result.Set(false, 10002, "请输入正则错误提示!");
                 return result;
@@ -197,7 +197,7 @@ namespace Lanravia.BLL
                 return result;
             }
             result.Set(Command);
-            if (model.ValidList != 0 && string.IsNullOrWhiteSpace(model.ValidError))
+            if (model.ValidList != RegexEnum.none && string.IsNullOrWhiteSpace(model.ValidError))
             {
                 result.Set(false, 20001, "请输入正则错误提示!");
                 return result;
@@ -456,7 +456,7 @@ namespace Lanravia.BLL
                             string onshow = string.IsNullOrWhiteSpace(li.OnShow) ? li.Title + "是必填项" : li.OnShow;
                             op.Creat(li.Title, li.Name, li.DoNetControl).SetDefaultValue(li.DefaultValue).SetParam((li.Param ?? "").Replace("{realWebId}", realWebId.ToString()).Replace("{webId}", webId.ToString()).Replace("{noId}", "\"" + noId + "\"")).SetDisable(li.IsDisabled).SetDisplay(li.IsDisplay).SetOnShow(onshow, onshow, li.IsRequired ? onshow : "")
                             .SetInputValidator(new InputValidator(li.FormValidType, li.MinLength ?? "", li.MaxLength ?? "", string.IsNullOrWhiteSpace(li.LengthError) ? li.OnShow : li.LengthError, true, true));
-                            if(li.ValidList != 0){
+                            if(li.ValidList != RegexEnum.none){
                                 op.SetRegexValidator(new RegexValidator(new RegexEnum[] { li.ValidList }, li.ValidError));
                             }
                         });

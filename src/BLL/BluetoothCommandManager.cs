@@ -437,14 +437,14 @@ namespace Lanravia.BLL
                     resultModel.Set(false, 5000L, "请选择要复制的信息！");
                     return resultModel;
                 }
-                IList<BluetoothCommand> itemBagBAL_list = GetAllList(0, li => idlist.Contains(li.ID));
-                if (itemBagBAL_list == null || itemBagBAL_list.Count == 0)
+                IList<BluetoothCommand> modelList = GetAllList(0, li => idlist.Contains(li.ID));
+                if (modelList == null || modelList.Count == 0)
                 {
                     resultModel.Set(false, 5002L, "请选择要复制的信息！");
                     return resultModel;
                 }
                 List<BluetoothCommand> copyList = new List<BluetoothCommand>();
-                foreach (BluetoothCommand model in itemBagBAL_list)
+                foreach (BluetoothCommand model in modelList)
                 {
                     copyList.Add(model.CopyToModel(new BluetoothCommand()));
                 }
