@@ -111,7 +111,6 @@ namespace Lanravia.BLL
             model.OperatingSystem = (model.OperatingSystem ?? "").GetLength2(50);
             model.OperatingSystemVersion = (model.OperatingSystemVersion ?? "").GetLength2(50);
             model.PageUrl = (model.PageUrl ?? "").GetLength2(200);
-            model.RenderDuration = model.RenderDuration;
 
             model.ID = AppVisitAnalyticsListServices.Insert(model);
             if (model.ID > 0)
