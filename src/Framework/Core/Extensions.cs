@@ -141,7 +141,7 @@ namespace Lanravia
                 if (node.Expression is ConstantExpression constant)
                 {
                     var field = node.Member as System.Reflection.FieldInfo;
-                    Values += "|" + JsonConvert.SerializeObject(field != null ? field.GetValue(constant.Value) : ((System.Reflection.PropertyInfo)node.Member).GetValue(constant.Value));
+                    Values += "|" + JsonHelper.ToJsonString(field != null ? field.GetValue(constant.Value) : ((System.Reflection.PropertyInfo)node.Member).GetValue(constant.Value));
                 }
                 return base.VisitMember(node);
             }
